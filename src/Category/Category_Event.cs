@@ -1,0 +1,7 @@
+using QuabeLix.Category;
+
+
+namespace QuabeLix.Category.Events
+{
+	public delegate int CategoriesDBDependHandler(int id);
+}
