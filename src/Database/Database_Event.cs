@@ -1,0 +1,4 @@
+namespace QuabeLix.Database.Events
+{
+	public delegate void ResetHandler();
+}
