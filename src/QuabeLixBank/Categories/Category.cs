@@ -19,7 +19,7 @@ namespace QuabeLix.Category
 		public Category_Level1(string title)
 		{
 			pTitle = title;
-			pID = int.Parse(DateTime.Now.ToString("yyMdhmm"));
+			pID = int.Parse(DateTime.Now.ToString("Mdhmm"));
 		}
 		#region Property
 		public int ID
@@ -49,7 +49,7 @@ namespace QuabeLix.Category
 		public Category_Level2(string title, int idParent)
 		{
 			pTitle = title;
-			pID = int.Parse(DateTime.Now.ToString("yyMdhmmss"));
+			pID = int.Parse(DateTime.Now.ToString("Mdhmmss"));
 			pIdParent = idParent;
 		}
 		#region Property
