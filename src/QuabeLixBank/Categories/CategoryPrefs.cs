@@ -10,7 +10,7 @@ namespace QuabeLix.Category
 	{
 		public static string CategoryDBPath
 		{
-			get {return getMachinePref("CategoryDBPath",Application.StartupPath+@"\bankcategorie.xml").ToString();}
+			get {return getMachinePref("CategoryDBPath",System.IO.Path.Combine(Application.StartupPath,"bankcategorie.xml")).ToString();}
 			set {setMachinePref("CategoryDBPath",value);}
 		}
 	}
