@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Microsoft.Win32;
 using Xunit;
 using QuabeLix.Category;
 
@@ -10,10 +11,10 @@ namespace QuabeLix.Category.Tests
 	/// </summary>
 	public class CategoryFile : IDisposable
 	{
-		private string pOldPath;
+		private object pOldPath;
 		public CategoryFile()
 		{
-			pOldPath = CategoryPrefs.CategoryDBPath;
+			pOldPath = CategoryPrefs.getMachinePref("CategoryDBPath",null);
 			string path = Path.GetTempFileName();
 			File.Delete(path);
 			CategoryPrefs.CategoryDBPath = path;
@@ -21,7 +22,10 @@ namespace QuabeLix.Category.Tests
 		public void Dispose()
 		{
 			File.Delete(CategoryPrefs.CategoryDBPath);
-			CategoryPrefs.CategoryDBPath = pOldPath;
+			if(pOldPath != null)
+				CategoryPrefs.setMachinePref("CategoryDBPath",pOldPath);
+			else
+				Registry.LocalMachine.OpenSubKey(@"SOFTWARE\QuabeLix",true).DeleteValue("CategoryDBPath");
 		}
 	}
 
