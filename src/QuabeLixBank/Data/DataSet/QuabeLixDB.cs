@@ -36,8 +36,9 @@ namespace QuabeLix.Database
 					tbl.Columns.Add("CD_IDParent",typeof(int));
 					tbl.Columns.Add("CD_Title_En",typeof(string));
 					tbl.Columns.Add("CD_Title_Fr",typeof(string));
-					if(File.Exists(CategoryPrefs.CategoryDBPath))
-						pDataSet.ReadXml(CategoryPrefs.CategoryDBPath);
+					string path = CategoryPrefs.CategoryDBPath;
+					if(File.Exists(path))
+						pDataSet.ReadXml(path);
 					pDataSet.AcceptChanges();
 				}
 				return pDataSet;
